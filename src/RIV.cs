@@ -258,9 +258,9 @@ namespace RIV
                                 ','
                             });
                             // Column 1 of each non-'#' line is the model hash; the first matching
-                            // line wins. A line with no comma makes lineArray[1] throw, and an
-                            // index past the row's last column throws too.
-                            if (lineArray[1] == hashCode)
+                            // line wins. A line with no comma (a blank one too) is skipped; an
+                            // index past the matching row's last column throws.
+                            if (lineArray.Length > 1 && lineArray[1] == hashCode)
                             {
                                 hashCodefromFile = lineArray[index];
                                 flag = true;

@@ -75,7 +75,7 @@ namespace RIV.Tests
 		{
 			string[] commands = { "enter 42", "key Add", "rpm 0.7", "speed 50", "health 800", "hold 1093", "tick", "release 1093" };
 			string ini = "[Debug Enable]=true\n" + Ini;
-			Assert.Equal("doors 0 0 0 0 0 0\n", Run(ini, "#car,42,0,1,2,0.01,3\ncar,7,0,1,2,0.01,3\n", commands));
+			Assert.Equal("doors 0 0 0 0 0 0\n", Run(ini, "#car,42,0,1,2,0.01,3\n\nnote\ncar,7,0,1,2,0.01,3\n", commands));
 			Assert.Equal("0.0002\ndoors 0 0 0 0 0 0\n", Run(ini, "car,42,9,9,9,0.01,9\n", commands));
 		}
 	}
