@@ -253,10 +253,7 @@ namespace RIV
                     {
                         if (!currentLine.StartsWith("#"))
                         {
-                            string[] lineArray = currentLine.Split(new char[]
-                            {
-                                ','
-                            });
+                            string[] lineArray = currentLine.Split(',');
                             // Column 1 of each non-'#' line is the model hash; the first matching
                             // line wins. A line with no comma (a blank one too) is skipped; an
                             // index past the matching row's last column throws.
@@ -283,7 +280,6 @@ namespace RIV
         public string keyConfigReader(string begin, string path)
         {
             string innerLine;
-            string value = "";
             string returnString = "";
             using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
@@ -294,9 +290,8 @@ namespace RIV
                     {
                         if (innerLine.StartsWith(begin))
                         {
-                            value = innerLine;
                             // Replace removes every occurrence of begin, not only the prefix.
-                            returnString = value.Replace(begin, "");
+                            returnString = innerLine.Replace(begin, "");
                             streamReader.Close();
                             flag = true;
                             break;
