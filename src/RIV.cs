@@ -157,22 +157,22 @@ namespace RIV
 						{
 							// Angle is speed times factor, e.g. speed 50 with factor 0.01 gives
 							// 0.5.
-							if (my_vehicle.Door((VehicleDoor)varInt).Angle < Convert.ToSingle(my_vehicle.Speed*float.Parse(mulString)))
+							if (my_vehicle.Door((VehicleDoor)varInt).Angle < my_vehicle.Speed*float.Parse(mulString))
 							{
-								my_vehicle.Door((VehicleDoor)varInt).Angle = Convert.ToSingle(my_vehicle.Speed*float.Parse(mulString));
+								my_vehicle.Door((VehicleDoor)varInt).Angle = my_vehicle.Speed*float.Parse(mulString);
 								return;
 							}
-							my_vehicle.Door((VehicleDoor)varInt).Angle = Convert.ToSingle(my_vehicle.Speed*float.Parse(mulString));
+							my_vehicle.Door((VehicleDoor)varInt).Angle = my_vehicle.Speed*float.Parse(mulString);
 							return;
 						}
 						else
 						{
-							if (my_vehicle.Door((VehicleDoor)varInt).Angle < Convert.ToSingle(my_vehicle.Speed*multiplier))
+							if (my_vehicle.Door((VehicleDoor)varInt).Angle < my_vehicle.Speed*multiplier)
 							{
-								my_vehicle.Door((VehicleDoor)varInt).Angle = Convert.ToSingle(my_vehicle.Speed*multiplier);
+								my_vehicle.Door((VehicleDoor)varInt).Angle = my_vehicle.Speed*multiplier;
 								return;
 							}
-							my_vehicle.Door((VehicleDoor)varInt).Angle = Convert.ToSingle(my_vehicle.Speed*multiplier);
+							my_vehicle.Door((VehicleDoor)varInt).Angle = my_vehicle.Speed*multiplier;
 						}
 					}
 				}
