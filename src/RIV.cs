@@ -193,28 +193,28 @@ namespace RIV
 					// angle.
 					if (varInt != 9 && varInt >= 0 && varInt <= 5)
 					{
-						string rs = keyConfigReader("[Rotation Speed]=", @"./scripts/RIVkeysets.ini");
-						string ret = keyConfigReader("[Return Speed]=", @"./scripts/RIVkeysets.ini");
-						string rri = keyConfigReader("[Right Return Step]=", @"./scripts/RIVkeysets.ini");
-						string lri = keyConfigReader("[Left Return Step]=", @"./scripts/RIVkeysets.ini");
+						string rotationSpeed = keyConfigReader("[Rotation Speed]=", @"./scripts/RIVkeysets.ini");
+						string returnSpeed = keyConfigReader("[Return Speed]=", @"./scripts/RIVkeysets.ini");
+						string rightReturnStep = keyConfigReader("[Right Return Step]=", @"./scripts/RIVkeysets.ini");
+						string leftReturnStep = keyConfigReader("[Left Return Step]=", @"./scripts/RIVkeysets.ini");
 						// Game keys 1092 and 1093 turn the part by "[Rotation Speed]" each tick
 						// while held; the left key takes priority when both are down.
 						if (Game.isGameKeyPressed(decreaseAngleKey))
 						{
-							my_vehicle.Door((VehicleDoor)varInt).Angle -= float.Parse(rs);
+							my_vehicle.Door((VehicleDoor)varInt).Angle -= float.Parse(rotationSpeed);
 							return;
 						}
 						else if (Game.isGameKeyPressed(increaseAngleKey))
 						{
-							my_vehicle.Door((VehicleDoor)varInt).Angle += float.Parse(rs);
+							my_vehicle.Door((VehicleDoor)varInt).Angle += float.Parse(rotationSpeed);
 							return;
 						}
 						else if (my_vehicle.Door((VehicleDoor)varInt).Angle != 0.5F)
 						{
 							if (my_vehicle.Door((VehicleDoor)varInt).Angle >= 0.51F)
 							{
-								my_vehicle.Door((VehicleDoor)varInt).Angle -= float.Parse(ret);
-								if (my_vehicle.Door((VehicleDoor)varInt).Angle <= float.Parse(rri))
+								my_vehicle.Door((VehicleDoor)varInt).Angle -= float.Parse(returnSpeed);
+								if (my_vehicle.Door((VehicleDoor)varInt).Angle <= float.Parse(rightReturnStep))
 								{
 									my_vehicle.Door((VehicleDoor)varInt).Angle = 0.5F;
 									return;
@@ -222,8 +222,8 @@ namespace RIV
 							}
 							else if (my_vehicle.Door((VehicleDoor)varInt).Angle <= 0.49F)
 							{
-								my_vehicle.Door((VehicleDoor)varInt).Angle += float.Parse(ret);
-								if (my_vehicle.Door((VehicleDoor)varInt).Angle >= float.Parse(lri))
+								my_vehicle.Door((VehicleDoor)varInt).Angle += float.Parse(returnSpeed);
+								if (my_vehicle.Door((VehicleDoor)varInt).Angle >= float.Parse(leftReturnStep))
 								{
 									my_vehicle.Door((VehicleDoor)varInt).Angle = 0.5F;
 									return;
