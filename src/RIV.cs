@@ -242,7 +242,7 @@ namespace RIV
         /// </summary>
         public string configReader(string hashCode, int index, string path)
         {
-            string hashCodefromFile = "";
+            string columnFromFile = "";
             string currentLine;
             using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
@@ -259,18 +259,18 @@ namespace RIV
                             // index past the matching row's last column throws.
                             if (lineArray.Length > 1 && lineArray[1] == hashCode)
                             {
-                                hashCodefromFile = lineArray[index];
+                                columnFromFile = lineArray[index];
                                 flag = true;
                                 break;
                             }
-                            hashCodefromFile = "";
+                            columnFromFile = "";
                             flag = false;
                         }
                     }
                     streamReader.Close();
                 }
             }
-            return hashCodefromFile;
+            return columnFromFile;
         }
         /// <summary>
         /// Returns the rest of the first line that starts with begin, e.g. "[Step]=0.0001" gives
